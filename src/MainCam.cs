@@ -92,6 +92,7 @@ public class MainCam : MonoBehaviour
         if (timer <= 0)
         {
             TimeManagement.timeDepUpdate -= AwaitingTwirl;
+            timer = 1;
             // Loops back to phase 1, so the twirl repeats for as long as the game runs.
             TimeManagement.timeDepUpdate += TwirlControl_phase1;
         }
