@@ -61,17 +61,20 @@ public class LightController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Every entering collider adds to the count, not only the player.
-    /// </summary>
     private void OnTriggerEnter(Collider other)
     {
-        CharController.Get().InformAboutLightEnter();
+        if (other.gameObject == CharController.Get().gameObject)
+        {
+            CharController.Get().InformAboutLightEnter();
+        }
     }
 
     private void OnTriggerExit(Collider other)
     {
-        CharController.Get().InformAboutLightLeave();
+        if (other.gameObject == CharController.Get().gameObject)
+        {
+            CharController.Get().InformAboutLightLeave();
+        }
     }
 
 }

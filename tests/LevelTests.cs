@@ -127,14 +127,23 @@ public class LevelTests
     }
 
     [Fact]
-    public void HealthDrainsOutsideTheLightsAndIsHeldAtZero()
+    public void HealthDrainsOutsideTheLightsWhateverElseIsInThemAndIsHeldAtZero()
     {
         Player.position = new Vector3(0, 0, -10);
+        level.movingLight.movementTargets = new GameObject[0];
+        level.sausage.transform.position = Vector3.zero;
+        Transform crate = new GameObject("Crate").AddComponent<Collider>().transform;
         level.PlayIntro();
         level.Play(30);
         Assert.Equal(0.3f, Bar, 3);
         level.Play(40);
         Assert.Equal(0.1f, Bar, 3);
+        Assert.True(level.sausage.activeSelf);
+        Player.position = new Vector3(1.4f, 0, 0);
+        level.Play(1);
+        crate.position = new Vector3(9, 9, 9);
+        level.Play(30);
+        Assert.Equal(0.1f + 0.4f * 0.062f, Bar, 3);
     }
 
     [Fact]
