@@ -41,6 +41,7 @@ public class CharController : MonoBehaviour
 
     public void EnablePlayerInput()
     {
+        lastMousePosition = Input.mousePosition;
         TimeManagement.timeDepUpdate += CustomUpdate;
     }
     public void DisablePlayerInput()
@@ -124,7 +125,7 @@ public class CharController : MonoBehaviour
     void CheckMousePosition()
     {
         Vector3 newMousePosition = Input.mousePosition;
-        // Raw screen-pixel delta since the previous call; the first call measures from the origin.
+        // Raw screen-pixel delta since the previous call or since input was enabled.
         Vector3 mousePositionOffset = newMousePosition - lastMousePosition;
         transform.localEulerAngles += new Vector3(0, mousePositionOffset.x, 0);
         // Pitch stays within ±30 degrees of accumulated rotation; a step that would leave the

@@ -111,14 +111,15 @@ public class LevelTests
     public void MouseTurnsThePlayerAndPivotWithinThirtyDegreesAndHidesAnUnlockedCursor()
     {
         Transform pivot = level.charController.onShoulderPivot.transform;
+        Input.mousePosition = new Vector3(10, 0, 0);
         HandOver();
-        Input.mousePosition = new Vector3(40, 20, 0);
+        Input.mousePosition = new Vector3(50, 20, 0);
         level.Play(1);
         Assert.Equal(40, Player.localEulerAngles.y, 3);
         Assert.Equal(20, pivot.localEulerAngles.y, 3);
         Assert.False(Cursor.visible);
 
-        Input.mousePosition = new Vector3(40, 35, 0);
+        Input.mousePosition = new Vector3(50, 35, 0);
         Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = true;
         level.Play(1);
