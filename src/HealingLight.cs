@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class HealingLight : MonoBehaviour
 {
-    bool playerInrange;
+    bool playerInRange;
 
     private void OnTriggerEnter(Collider other)
     {
         if (other.gameObject == CharController.Get().gameObject)
         {
-            playerInrange = true;
+            playerInRange = true;
         }
     }
 
@@ -19,14 +19,14 @@ public class HealingLight : MonoBehaviour
     {
         if (other.gameObject == CharController.Get().gameObject)
         {
-            playerInrange = false;
+            playerInRange = false;
         }
     }
 
     // Update is called once per frame
     private void Update()
     {
-        if (playerInrange)
+        if (playerInRange)
         {
             CharController.Get().Heal(0.2f);
         }
