@@ -3,7 +3,7 @@ using UnityEngine;
 public class LightController : MonoBehaviour
 {
   public GameObject[] movementTargets;
-  private int iterator;
+  private int targetIndex;
 
   private Vector3 velocity = Vector3.zero;
   public float smoothTime = 1f;
@@ -29,7 +29,7 @@ public class LightController : MonoBehaviour
     void MoveTowardsTarget()
     {
 
-        Vector3 posTarget = movementTargets[iterator].transform.position;
+        Vector3 posTarget = movementTargets[targetIndex].transform.position;
       // Keeps its own height and moves only on the horizontal plane.
       posTarget.y = transform.position.y;
       transform.position = Vector3.SmoothDamp(transform.position, posTarget, ref velocity, smoothTime);
@@ -38,10 +38,10 @@ public class LightController : MonoBehaviour
       // pauses 1 second.
       if (Vector3.Distance(transform.position, posTarget) <= 0.5f)
       {
-         iterator++;
-         if(iterator >= movementTargets.Length)
+         targetIndex++;
+         if(targetIndex >= movementTargets.Length)
          {
-            iterator = 0;
+            targetIndex = 0;
          }
 
         TimeManagement.timeDepUpdate -= CustomUpdate;
