@@ -11,7 +11,7 @@ public class MainCam : MonoBehaviour
 
     private float twirlCooldown = 10f;
     private float twirlTimer = 10f;
-    private float variationVal = 15f;
+    private float twirlSpeed = 15f;
 
     public static MainCam Get()
     {
@@ -43,7 +43,7 @@ public class MainCam : MonoBehaviour
         timer -= Time.deltaTime;
         if (timer > 0)
         {
-            twirl.angle += variationVal * Time.deltaTime;
+            twirl.angle += twirlSpeed * Time.deltaTime;
         }
         else
         {
@@ -70,7 +70,7 @@ public class MainCam : MonoBehaviour
         {
             // Same rate as phase 1, 15 degrees per second, held for 5 seconds, adding about 75
             // degrees.
-            twirl.angle += 5 * variationVal * Time.deltaTime/5;
+            twirl.angle += 5 * twirlSpeed * Time.deltaTime/5;
         }
         else
         {
