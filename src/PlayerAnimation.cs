@@ -93,7 +93,7 @@ public class PlayerAnimation : MonoBehaviour
 
     private void AdjustAngle()
     {
-        MainCam.Get().transform.localEulerAngles = new Vector3(0, 0, 0);
+        MainCam.Get().transform.localEulerAngles = Vector3.zero;
     }
 
     public void StartTutorialStage()
